@@ -515,6 +515,8 @@ namespace TVWallpaper
             GetUserWallpaper();
 
             LoadSettingsXML();
+            tmpShowsIDs.AddRange(MyShowsIDs);
+            tmpShowsNames.AddRange(MyShowsNames);
 
             backgroundWorker2.RunWorkerAsync();
 

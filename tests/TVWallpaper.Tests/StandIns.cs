@@ -6,6 +6,9 @@ using System.Net.Sockets;
 using System.Threading;
 using Xunit;
 
+// The tests share Windows Forms, the desktop stand-in and the program's data folder: one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace TVWallpaper.Tests
 {
     /// <summary>

@@ -1,0 +1,168 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using Xunit;
+
+namespace TVWallpaper.Tests
+{
+    /// <summary>
+    /// Whole starts of the program (MainForm as Program.Main makes it) against the stand-ins.
+    /// </summary>
+    [Collection("StandIns")]
+    public class MainFormTests : IDisposable
+    {
+        private static readonly string DataPath = Path.Combine(Path.Combine(
+            Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), Application.CompanyName), Application.ProductName);
+        private static readonly string BannersPath = Path.Combine(DataPath, "Today's Banners");
+        private readonly string desktop = Path.GetTempFileName();
+        private readonly string userWallpaper = Path.Combine(Path.GetTempPath(), "user-wallpaper.png");
+        private readonly List<Form> forms = new List<Form>();
+
+        public MainFormTests()
+        {
+            // A fresh machine: no data folder, the user's own (red) wallpaper on the desktop.
+            if (Directory.Exists(DataPath)) Directory.Delete(DataPath, true);
+            using (Bitmap b = new Bitmap(64, 48)) { using (Graphics g = Graphics.FromImage(b)) g.Clear(Color.Red); b.Save(userWallpaper); }
+            File.WriteAllText(desktop, userWallpaper);
+            Environment.SetEnvironmentVariable("USER32_WALLPAPER_FILE", desktop);
+        }
+
+        public void Dispose()
+        {
+            foreach (Form f in forms.Concat(Application.OpenForms.Cast<Form>().ToList())) f.Dispose();
+        }
+
+        [Fact]
+        public void FirstStart_HidesWindowShowsTrayReadsWeekDownloadsAdsAndOffersUpdate()
+        {
+            MainForm form = Start();
+
+            Assert.False(form.Visible);
+            NotifyIcon tray = Get<NotifyIcon>(form, "notifyIcon1");
+            Assert.True(tray.Visible);
+            Assert.Equal(8, tray.ContextMenuStrip.Items.Count);
+            Assert.False(form.Registered);
+            Assert.True(File.Exists(Path.Combine(BannersPath, "Default.bmp")));
+            Assert.True(File.Exists(Path.Combine(DataPath, "Ads/Advertisements.xml")));
+            Assert.Equal(2, Directory.GetFiles(Path.Combine(DataPath, "Ads/Images")).Length);
+            Assert.True(Get<LinkLabel>(form, "linkNewVersion").Visible);
+            Assert.Contains(Application.OpenForms.Cast<Form>(), f => f is NewUpdate);
+
+            // The week is read from ShareTV and kept in Listings.db; tonight's ids are known.
+            Assert.True(File.Exists(Path.Combine(DataPath, "Listings.db")));
+            Assert.Equal(7, form.listingsDays.Count);
+            Assert.Equal(new[] { "80001", "80002", "80003" }, form.AiringTonightShows.OrderBy(s => s));
+            // No favourites yet: the user's own picture stays the wallpaper.
+            Assert.Empty(form.TodaysBanners);
+            Assert.Equal(Color.Red.ToArgb(), Center(File.ReadAllText(desktop)).ToArgb());
+        }
+
+        [Fact]
+        public void SavedShows_GiveTonightsFanArt_SteppedRotatedAndRestoredOnExit()
+        {
+            MainForm form = Start();
+            Save(form, "80001", "80002", "80004");
+
+            // Star Cadets (80004) is not on tonight: one banner each for the other two.
+            int width = Screen.PrimaryScreen.Bounds.Width <= 1280 ? 2 : 1;
+            Assert.Equal(new[] { 800010 + width, 800020 + width }, form.TodaysBanners.Select(b => b.Id));
+            Assert.True(File.Exists(Path.Combine(BannersPath, (800010 + width) + ".jpg")));
+            ToolStripItem current = Get<ToolStripItem>(form, "currentWallpaperToolStripMenuItem");
+            Assert.Equal("Wallpaper: Harbor Lights", current.Text);
+            string first = File.ReadAllText(desktop);
+            Assert.NotEqual(userWallpaper, first);
+
+            Click(form, "nextBannerToolStripMenuItem_Click");
+            Assert.Equal("Wallpaper: Copper Ridge", current.Text);
+            Assert.NotEqual(Center(first), Center(File.ReadAllText(desktop)));
+            Click(form, "previousWallpaperToolStripMenuItem_Click");
+            Assert.Equal("Wallpaper: Harbor Lights", current.Text);
+
+            form.settings.Interval = 1;
+            Click(form, "timer2_Tick");
+            Assert.Equal("Wallpaper: Copper Ridge", current.Text);
+            Click(form, "timer2_Tick");
+            Assert.Equal("Wallpaper: Harbor Lights", current.Text);
+
+            Click(form, "exitToolStripMenuItem_Click");
+            Assert.Equal(Color.Red.ToArgb(), Center(File.ReadAllText(desktop)).ToArgb());
+            Assert.True(form.IsDisposed || !form.Visible);
+        }
+
+        [Fact]
+        public void NextStart_ReadsWeekShowsAndAdsFromTheDataFolder_AndKeepsShowsOnExit()
+        {
+            Save(Start(), "80001");
+
+            IWebProxy proxy = WebRequest.DefaultWebProxy;
+            WebRequest.DefaultWebProxy = new WebProxy("127.0.0.1", 9); // no sites from here on
+            try
+            {
+                MainForm form = Start();
+                Assert.Equal(new[] { "Harbor Lights" }, form.MyShowsNames);
+                Assert.Equal(7, form.listingsDays.Count);
+                Assert.Equal(2, form.Ads.Count);
+                Assert.True(Get<System.Windows.Forms.Timer>(form, "AdsTimer").Enabled);
+
+                Click(form, "timer3_Tick");
+                TaskbarNotifier ad = Application.OpenForms.OfType<TaskbarNotifier>().Single();
+                Assert.Equal(form.Ads[0].Link, ad.AdLink);
+
+                Click(form, "exitToolStripMenuItem_Click");
+                Assert.Contains("<Name>Harbor Lights</Name>", Encryption.DecryptXML(Path.Combine(DataPath, "Settings.db")));
+            }
+            finally { WebRequest.DefaultWebProxy = proxy; }
+        }
+
+        private MainForm Start()
+        {
+            MainForm form = new MainForm();
+            forms.Add(form);
+            Pump(() => !form.IsBusy && Get<System.Windows.Forms.Timer>(form, "ListingsTimer").Enabled);
+            return form;
+        }
+
+        // The Shows page's Save; its "Changes Saved" box is dismissed, then the new run awaited.
+        private void Save(MainForm form, params string[] ids)
+        {
+            string[] names = { "Harbor Lights", "Copper Ridge", "Midnight Kitchen", "Star Cadets" };
+            System.Windows.Forms.Timer dismiss = new System.Windows.Forms.Timer { Interval = 200 };
+            dismiss.Tick += (s, e) =>
+            {
+                foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm").ToList()) f.Close();
+            };
+            dismiss.Start();
+            form.ShowsChanged(ids.ToList(), ids.Select(i => names[int.Parse(i) - 80001]).ToList());
+            dismiss.Stop();
+            Pump(() => !form.IsBusy && !Get<System.ComponentModel.BackgroundWorker>(form, "backgroundWorker1").IsBusy);
+        }
+
+        private static void Pump(Func<bool> done)
+        {
+            DateTime end = DateTime.Now.AddSeconds(60);
+            do { Application.DoEvents(); Thread.Sleep(50); } while (!done() && DateTime.Now < end);
+            Application.DoEvents();
+        }
+
+        private static T Get<T>(MainForm form, string field)
+        {
+            return (T)typeof(MainForm).GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
+        }
+
+        private static void Click(MainForm form, string handler)
+        {
+            typeof(MainForm).GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, new object[] { form, EventArgs.Empty });
+        }
+
+        private static Color Center(string bmp)
+        {
+            using (Bitmap b = new Bitmap(bmp)) return b.GetPixel(b.Width / 2, b.Height / 2);
+        }
+    }
+}
