@@ -52,18 +52,22 @@ namespace TVWallpaper
             using (Image img = Image.FromFile(path))
             using (Bitmap bmp = new Bitmap(img))
             {
-                // The unregistered copy's mark: the program's name in the bottom right corner.
+                // The unregistered copy's mark: the program's name in the bottom right corner,
+                // sized to the picture (a 24th of its height).
                 if (!registered)
+                {
+                    float em = bmp.Height / 24f;
                     using (Graphics g = Graphics.FromImage(bmp))
-                    using (Font font = new Font(FontFamily.GenericSansSerif, 24, FontStyle.Bold))
+                    using (Font font = new Font(FontFamily.GenericSansSerif, em, FontStyle.Bold, GraphicsUnit.Pixel))
                     {
                         string mark = "TV Wallpaper";
                         SizeF size = g.MeasureString(mark, font);
-                        float x = bmp.Width - size.Width - 20;
-                        float y = bmp.Height - size.Height - 20;
-                        g.DrawString(mark, font, Brushes.Black, x + 2, y + 2);
+                        float x = bmp.Width - size.Width - em / 2;
+                        float y = bmp.Height - size.Height - em / 2;
+                        g.DrawString(mark, font, Brushes.Black, x + em / 12, y + em / 12);
                         g.DrawString(mark, font, Brushes.White, x, y);
                     }
+                }
 
                 bmp.Save(tempPath, ImageFormat.Bmp);
             }

@@ -10,11 +10,12 @@ namespace TVWallpaper.Tests
 {
     public class AdsTests
     {
-        // An ad whose 5x3 picture sits where DownloadAdsImages puts it.
+        // An ad whose 5x3 picture sits where DownloadAdsImages puts it (the program's company
+        // and product names are both TVWallpaper).
         private static TaskbarNotifier Notifier()
         {
             string dir = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData),
-                Application.CompanyName, Application.ProductName, "Ads", "Images");
+                "TVWallpaper", "TVWallpaper", "Ads", "Images");
             Directory.CreateDirectory(dir);
             using (Bitmap b = new Bitmap(5, 3))
                 b.Save(Path.Combine(dir, "adstest.png"), System.Drawing.Imaging.ImageFormat.Png);

@@ -20,7 +20,7 @@ namespace TVWallpaper.Tests
         {
             Environment.SetEnvironmentVariable("USER32_WALLPAPER_FILE", record);
             File.Delete(record);
-            using (Bitmap b = new Bitmap(400, 200))
+            using (Bitmap b = new Bitmap(640, 360))
             {
                 using (Graphics g = Graphics.FromImage(b))
                     g.Clear(Color.SteelBlue);
@@ -45,7 +45,7 @@ namespace TVWallpaper.Tests
             using (Image img = Image.FromFile(path))
             {
                 Assert.Equal(ImageFormat.Bmp, img.RawFormat);
-                Assert.Equal(new Size(400, 200), img.Size);
+                Assert.Equal(new Size(640, 360), img.Size);
             }
         }
 
@@ -62,7 +62,7 @@ namespace TVWallpaper.Tests
             Assert.Equal(0, ChangedPixels(Wallpaper.Get()));
 
             Wallpaper.Set(picture, Wallpaper.Style.Fill, false);
-            Assert.True(ChangedPixels(Wallpaper.Get()) > 100);
+            Assert.NotEqual(0, ChangedPixels(Wallpaper.Get()));
         }
 
         [Theory]

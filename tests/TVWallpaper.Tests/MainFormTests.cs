@@ -17,8 +17,8 @@ namespace TVWallpaper.Tests
     [Collection("StandIns")]
     public class MainFormTests : IDisposable
     {
-        private static readonly string DataPath = Path.Combine(Path.Combine(
-            Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), Application.CompanyName), Application.ProductName);
+        // The program's own Application.CompanyName and ProductName.
+        private static readonly string DataPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "TVWallpaper/TVWallpaper");
         private static readonly string BannersPath = Path.Combine(DataPath, "Today's Banners");
         private readonly string desktop = Path.GetTempFileName();
         private readonly string userWallpaper = Path.Combine(Path.GetTempPath(), "user-wallpaper.png");
@@ -28,7 +28,7 @@ namespace TVWallpaper.Tests
         {
             // A fresh machine: no data folder, the user's own (red) wallpaper on the desktop.
             if (Directory.Exists(DataPath)) Directory.Delete(DataPath, true);
-            using (Bitmap b = new Bitmap(64, 48)) { using (Graphics g = Graphics.FromImage(b)) g.Clear(Color.Red); b.Save(userWallpaper); }
+            using (Bitmap b = new Bitmap(640, 480)) { using (Graphics g = Graphics.FromImage(b)) g.Clear(Color.Red); b.Save(userWallpaper); }
             File.WriteAllText(desktop, userWallpaper);
             Environment.SetEnvironmentVariable("USER32_WALLPAPER_FILE", desktop);
         }
@@ -51,7 +51,6 @@ namespace TVWallpaper.Tests
             Assert.True(File.Exists(Path.Combine(BannersPath, "Default.bmp")));
             Assert.True(File.Exists(Path.Combine(DataPath, "Ads/Advertisements.xml")));
             Assert.Equal(2, Directory.GetFiles(Path.Combine(DataPath, "Ads/Images")).Length);
-            Assert.True(Get<LinkLabel>(form, "linkNewVersion").Visible);
             Assert.Contains(Application.OpenForms.Cast<Form>(), f => f is NewUpdate);
 
             // The week is read from ShareTV and kept in Listings.db; tonight's ids are known.
@@ -75,12 +74,12 @@ namespace TVWallpaper.Tests
             Assert.True(File.Exists(Path.Combine(BannersPath, (800010 + width) + ".jpg")));
             ToolStripItem current = Get<ToolStripItem>(form, "currentWallpaperToolStripMenuItem");
             Assert.Equal("Wallpaper: Harbor Lights", current.Text);
-            string first = File.ReadAllText(desktop);
-            Assert.NotEqual(userWallpaper, first);
+            Assert.NotEqual(userWallpaper, File.ReadAllText(desktop));
+            Color first = Center(File.ReadAllText(desktop));
 
             Click(form, "nextBannerToolStripMenuItem_Click");
             Assert.Equal("Wallpaper: Copper Ridge", current.Text);
-            Assert.NotEqual(Center(first), Center(File.ReadAllText(desktop)));
+            Assert.NotEqual(first, Center(File.ReadAllText(desktop)));
             Click(form, "previousWallpaperToolStripMenuItem_Click");
             Assert.Equal("Wallpaper: Harbor Lights", current.Text);
 

@@ -1,0 +1,144 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using Xunit;
+
+namespace TVWallpaper.Tests
+{
+    /// <summary>
+    /// The window's pages, opened by its buttons and used through their controls, and the
+    /// registration web service's proxy.
+    /// </summary>
+    [Collection("StandIns")]
+    public class PagesTests : IDisposable
+    {
+        private readonly List<Form> forms = new List<Form>();
+        // the program's (Application.CompanyName here names this assembly)
+        private static readonly string DataPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "TVWallpaper", "TVWallpaper");
+
+        public PagesTests()
+        {
+            if (Directory.Exists(DataPath)) Directory.Delete(DataPath, true);
+            Environment.SetEnvironmentVariable("USER32_WALLPAPER_FILE", Path.GetTempFileName());
+        }
+
+        public void Dispose()
+        {
+            forms.Concat(Application.OpenForms.Cast<Form>().ToList()).ToList().ForEach(f => f.Dispose());
+        }
+
+        [Fact]
+        public void WebService_AnswersOverSoap()
+        {
+            TVWWebService.Service1 service = new TVWWebService.Service1();
+
+            Assert.False(service.IsRegistered("PC", "me@example.com", "CODE"));
+            Assert.True(service.TVWUserActivity("PC"));
+        }
+
+        [Fact]
+        public void ShowsPage_FindsByName_AddsRemovesAndSaves()
+        {
+            MainForm form = Start();
+            Control page = Open(form, "pictureBox2_Click");
+            ListBox results = Find<ListBox>(page, "lstResults"), myShows = Find<ListBox>(page, "lstMyShows");
+
+            Find<TextBox>(page, "txtSearch").Text = " ";
+            Press(page, "btnSearch"); // a message only
+            Assert.Empty(results.Items);
+
+            foreach (string name in new[] { "KITCHEN", "ridge" })
+            {
+                Find<TextBox>(page, "txtSearch").Text = name;
+                Press(page, "btnSearch");
+                Assert.Single(results.Items);
+                results.SelectedIndex = 0;
+                Press(page, "btnAdd");
+                Press(page, "btnAdd"); // no duplicate
+            }
+            Assert.Equal(new[] { "Midnight Kitchen", "Copper Ridge" }, myShows.Items.Cast<string>());
+
+            myShows.SelectedIndex = 0;
+            Press(page, "btnRemove");
+            Press(page, "btnSave");
+            Pump(() => !Busy(form));
+
+            Assert.Contains("<Name>Copper Ridge</Name><ID>80002</ID>", Encryption.DecryptXML(Path.Combine(DataPath, "Settings.db")));
+        }
+
+        [Fact]
+        public void SettingsAndAboutPages_SaveSettings_AndTheServiceRefusesRegistration()
+        {
+            MainForm form = Start();
+            Control page = Open(form, "pictureBox4_Click");
+            ComboBox style = Find<ComboBox>(page, "cmbStyle");
+            Assert.Equal(OSInfo.MajorVersion == 6 && OSInfo.MinorVersion != 0, style.Items.Contains("Fill"));
+
+            ((SettingsPage)page).UpdateSettings(new Settings { FavoritesOnly = false, Style = Wallpaper.Style.Centered, Interval = 15, DefaultWallapaper = "/tmp/default.jpg" });
+            Press(page, "btnSave");
+            Pump(() => !Busy(form));
+
+            Assert.Contains("<FavoritesOnly>False</FavoritesOnly><WallpaperStyle>Centered</WallpaperStyle>"
+                + "<WallapaperInterval>15</WallapaperInterval><DefaultWallapaper>/tmp/default.jpg</DefaultWallapaper>",
+                Encryption.DecryptXML(Path.Combine(DataPath, "Settings.db")));
+
+            page = Open(form, "pictureBox3_Click");
+            Find<TextBox>(page, "txtEmail").Text = "me@example.com";
+            Find<TextBox>(page, "txtCode").Text = "CODE";
+            Press(page, "btnRegister");
+
+            Assert.False(form.Registered);
+            Assert.Contains("not registered", Find<Label>(page, "lblRegistered").Text);
+        }
+
+        private MainForm Start()
+        {
+            MainForm form = new MainForm();
+            forms.Add(form);
+            Pump(() => !Busy(form) && ((System.Windows.Forms.Timer)Field(form, "ListingsTimer")).Enabled);
+            return form;
+        }
+
+        private static bool Busy(MainForm form)
+        {
+            return form.IsBusy || ((System.ComponentModel.BackgroundWorker)Field(form, "backgroundWorker1")).IsBusy;
+        }
+
+        private static object Field(MainForm form, string name)
+        {
+            return typeof(MainForm).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
+        }
+
+        // A window button; the page it shows.
+        private static Control Open(MainForm form, string handler)
+        {
+            typeof(MainForm).GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, new object[] { form, EventArgs.Empty });
+            return form.Controls.Find("panel2", false)[0].Controls[0];
+        }
+
+        private static T Find<T>(Control page, string name) where T : Control
+        {
+            return (T)page.Controls.Find(name, true)[0];
+        }
+
+        // Clicks a button (hidden), dismissing any message box.
+        private static void Press(Control page, string button)
+        {
+            System.Windows.Forms.Timer dismiss = new System.Windows.Forms.Timer { Interval = 200 };
+            dismiss.Tick += (s, e) => Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm").ToList().ForEach(f => f.Close());
+            dismiss.Start();
+            typeof(Control).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(Find<Button>(page, button), new object[] { EventArgs.Empty });
+            dismiss.Stop();
+        }
+
+        private static void Pump(Func<bool> done)
+        {
+            DateTime end = DateTime.Now.AddSeconds(60);
+            do { Application.DoEvents(); Thread.Sleep(50); } while (!done() && DateTime.Now < end);
+        }
+    }
+}
