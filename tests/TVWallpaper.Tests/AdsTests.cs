@@ -14,8 +14,7 @@ namespace TVWallpaper.Tests
         // and product names are both TVWallpaper).
         private static TaskbarNotifier Notifier()
         {
-            string dir = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData),
-                "TVWallpaper", "TVWallpaper", "Ads", "Images");
+            string dir = Path.Combine(Run.DataPath, "Ads/Images");
             Directory.CreateDirectory(dir);
             using (Bitmap b = new Bitmap(5, 3))
                 b.Save(Path.Combine(dir, "adstest.png"), System.Drawing.Imaging.ImageFormat.Png);

@@ -4,8 +4,6 @@ using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Net;
-using System.Reflection;
-using System.Threading;
 using System.Windows.Forms;
 using Xunit;
 
@@ -17,8 +15,7 @@ namespace TVWallpaper.Tests
     [Collection("StandIns")]
     public class MainFormTests : IDisposable
     {
-        // The program's own Application.CompanyName and ProductName.
-        private static readonly string DataPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "TVWallpaper/TVWallpaper");
+        private static readonly string DataPath = Run.DataPath;
         private static readonly string BannersPath = Path.Combine(DataPath, "Today's Banners");
         private readonly string desktop = Path.GetTempFileName();
         private readonly string userWallpaper = Path.Combine(Path.GetTempPath(), "user-wallpaper.png");
@@ -44,7 +41,7 @@ namespace TVWallpaper.Tests
             MainForm form = Start();
 
             Assert.False(form.Visible);
-            NotifyIcon tray = Get<NotifyIcon>(form, "notifyIcon1");
+            NotifyIcon tray = Run.Field<NotifyIcon>(form, "notifyIcon1");
             Assert.True(tray.Visible);
             Assert.Equal(8, tray.ContextMenuStrip.Items.Count);
             Assert.False(form.Registered);
@@ -72,24 +69,24 @@ namespace TVWallpaper.Tests
             int width = Screen.PrimaryScreen.Bounds.Width <= 1280 ? 2 : 1;
             Assert.Equal(new[] { 800010 + width, 800020 + width }, form.TodaysBanners.Select(b => b.Id));
             Assert.True(File.Exists(Path.Combine(BannersPath, (800010 + width) + ".jpg")));
-            ToolStripItem current = Get<ToolStripItem>(form, "currentWallpaperToolStripMenuItem");
+            ToolStripItem current = Run.Field<ToolStripItem>(form, "currentWallpaperToolStripMenuItem");
             Assert.Equal("Wallpaper: Harbor Lights", current.Text);
             Assert.NotEqual(userWallpaper, File.ReadAllText(desktop));
             Color first = Center(File.ReadAllText(desktop));
 
-            Click(form, "nextBannerToolStripMenuItem_Click");
+            Run.Handler(form, "nextBannerToolStripMenuItem_Click");
             Assert.Equal("Wallpaper: Copper Ridge", current.Text);
             Assert.NotEqual(first, Center(File.ReadAllText(desktop)));
-            Click(form, "previousWallpaperToolStripMenuItem_Click");
+            Run.Handler(form, "previousWallpaperToolStripMenuItem_Click");
             Assert.Equal("Wallpaper: Harbor Lights", current.Text);
 
             form.settings.Interval = 1;
-            Click(form, "timer2_Tick");
+            Run.Handler(form, "timer2_Tick");
             Assert.Equal("Wallpaper: Copper Ridge", current.Text);
-            Click(form, "timer2_Tick");
+            Run.Handler(form, "timer2_Tick");
             Assert.Equal("Wallpaper: Harbor Lights", current.Text);
 
-            Click(form, "exitToolStripMenuItem_Click");
+            Run.Handler(form, "exitToolStripMenuItem_Click");
             Assert.Equal(Color.Red.ToArgb(), Center(File.ReadAllText(desktop)).ToArgb());
             Assert.True(form.IsDisposed || !form.Visible);
         }
@@ -107,13 +104,13 @@ namespace TVWallpaper.Tests
                 Assert.Equal(new[] { "Harbor Lights" }, form.MyShowsNames);
                 Assert.Equal(7, form.listingsDays.Count);
                 Assert.Equal(2, form.Ads.Count);
-                Assert.True(Get<System.Windows.Forms.Timer>(form, "AdsTimer").Enabled);
+                Assert.True(Run.Field<System.Windows.Forms.Timer>(form, "AdsTimer").Enabled);
 
-                Click(form, "timer3_Tick");
+                Run.Handler(form, "timer3_Tick");
                 TaskbarNotifier ad = Application.OpenForms.OfType<TaskbarNotifier>().Single();
                 Assert.Equal(form.Ads[0].Link, ad.AdLink);
 
-                Click(form, "exitToolStripMenuItem_Click");
+                Run.Handler(form, "exitToolStripMenuItem_Click");
                 Assert.Contains("<Name>Harbor Lights</Name>", Encryption.DecryptXML(Path.Combine(DataPath, "Settings.db")));
             }
             finally { WebRequest.DefaultWebProxy = proxy; }
@@ -121,42 +118,17 @@ namespace TVWallpaper.Tests
 
         private MainForm Start()
         {
-            MainForm form = new MainForm();
+            MainForm form = Run.Start();
             forms.Add(form);
-            Pump(() => !form.IsBusy && Get<System.Windows.Forms.Timer>(form, "ListingsTimer").Enabled);
             return form;
         }
 
         // The Shows page's Save; its "Changes Saved" box is dismissed, then the new run awaited.
-        private void Save(MainForm form, params string[] ids)
+        private static void Save(MainForm form, params string[] ids)
         {
             string[] names = { "Harbor Lights", "Copper Ridge", "Midnight Kitchen", "Star Cadets" };
-            System.Windows.Forms.Timer dismiss = new System.Windows.Forms.Timer { Interval = 200 };
-            dismiss.Tick += (s, e) =>
-            {
-                foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm").ToList()) f.Close();
-            };
-            dismiss.Start();
-            form.ShowsChanged(ids.ToList(), ids.Select(i => names[int.Parse(i) - 80001]).ToList());
-            dismiss.Stop();
-            Pump(() => !form.IsBusy && !Get<System.ComponentModel.BackgroundWorker>(form, "backgroundWorker1").IsBusy);
-        }
-
-        private static void Pump(Func<bool> done)
-        {
-            DateTime end = DateTime.Now.AddSeconds(60);
-            do { Application.DoEvents(); Thread.Sleep(50); } while (!done() && DateTime.Now < end);
-            Application.DoEvents();
-        }
-
-        private static T Get<T>(MainForm form, string field)
-        {
-            return (T)typeof(MainForm).GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
-        }
-
-        private static void Click(MainForm form, string handler)
-        {
-            typeof(MainForm).GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, new object[] { form, EventArgs.Empty });
+            Run.Dismissing(() => form.ShowsChanged(ids.ToList(), ids.Select(i => names[int.Parse(i) - 80001]).ToList()));
+            Run.Pump(() => !Run.Busy(form));
         }
 
         private static Color Center(string bmp)

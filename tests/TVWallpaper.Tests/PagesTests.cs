@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
-using System.Threading;
 using System.Windows.Forms;
 using Xunit;
 
@@ -17,8 +16,7 @@ namespace TVWallpaper.Tests
     public class PagesTests : IDisposable
     {
         private readonly List<Form> forms = new List<Form>();
-        // the program's (Application.CompanyName here names this assembly)
-        private static readonly string DataPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "TVWallpaper", "TVWallpaper");
+        private static readonly string DataPath = Run.DataPath;
 
         public PagesTests()
         {
@@ -65,7 +63,7 @@ namespace TVWallpaper.Tests
             myShows.SelectedIndex = 0;
             Press(page, "btnRemove");
             Press(page, "btnSave");
-            Pump(() => !Busy(form));
+            Run.Pump(() => !Run.Busy(form));
 
             Assert.Contains("<Name>Copper Ridge</Name><ID>80002</ID>", Encryption.DecryptXML(Path.Combine(DataPath, "Settings.db")));
         }
@@ -80,7 +78,7 @@ namespace TVWallpaper.Tests
 
             ((SettingsPage)page).UpdateSettings(new Settings { FavoritesOnly = false, Style = Wallpaper.Style.Centered, Interval = 15, DefaultWallapaper = "/tmp/default.jpg" });
             Press(page, "btnSave");
-            Pump(() => !Busy(form));
+            Run.Pump(() => !Run.Busy(form));
 
             Assert.Contains("<FavoritesOnly>False</FavoritesOnly><WallpaperStyle>Centered</WallpaperStyle>"
                 + "<WallapaperInterval>15</WallapaperInterval><DefaultWallapaper>/tmp/default.jpg</DefaultWallapaper>",
@@ -97,26 +95,15 @@ namespace TVWallpaper.Tests
 
         private MainForm Start()
         {
-            MainForm form = new MainForm();
+            MainForm form = Run.Start();
             forms.Add(form);
-            Pump(() => !Busy(form) && ((System.Windows.Forms.Timer)Field(form, "ListingsTimer")).Enabled);
             return form;
-        }
-
-        private static bool Busy(MainForm form)
-        {
-            return form.IsBusy || ((System.ComponentModel.BackgroundWorker)Field(form, "backgroundWorker1")).IsBusy;
-        }
-
-        private static object Field(MainForm form, string name)
-        {
-            return typeof(MainForm).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
         }
 
         // A window button; the page it shows.
         private static Control Open(MainForm form, string handler)
         {
-            typeof(MainForm).GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, new object[] { form, EventArgs.Empty });
+            Run.Handler(form, handler);
             return form.Controls.Find("panel2", false)[0].Controls[0];
         }
 
@@ -128,17 +115,7 @@ namespace TVWallpaper.Tests
         // Clicks a button (hidden), dismissing any message box.
         private static void Press(Control page, string button)
         {
-            System.Windows.Forms.Timer dismiss = new System.Windows.Forms.Timer { Interval = 200 };
-            dismiss.Tick += (s, e) => Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm").ToList().ForEach(f => f.Close());
-            dismiss.Start();
-            typeof(Control).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(Find<Button>(page, button), new object[] { EventArgs.Empty });
-            dismiss.Stop();
-        }
-
-        private static void Pump(Func<bool> done)
-        {
-            DateTime end = DateTime.Now.AddSeconds(60);
-            do { Application.DoEvents(); Thread.Sleep(50); } while (!done() && DateTime.Now < end);
+            Run.Dismissing(() => typeof(Control).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(Find<Button>(page, button), new object[] { EventArgs.Empty }));
         }
     }
 }
