@@ -9,6 +9,9 @@ namespace TVWallpaper
     {
         public static bool Exists(string DirectoryPath, string LinkPathName)
         {
+            // No folder (GetFolderPath gives "" when it doesn't exist), no link
+            if (DirectoryPath == "")
+                return false;
             // Concat the directory and link path and name
             DirectoryInfo Folder = new DirectoryInfo(DirectoryPath);
             FileInfo LinkPath = new FileInfo(LinkPathName);
@@ -28,6 +31,8 @@ namespace TVWallpaper
         }
         public static void Update(string DirectoryPath, string TargetPathName, string LinkPathName, bool Create)
         {
+            if (DirectoryPath == "")
+                return;
             // Concat the directory and link path and name
             DirectoryInfo Folder = new DirectoryInfo(DirectoryPath);
             FileInfo LinkPath = new FileInfo(LinkPathName);

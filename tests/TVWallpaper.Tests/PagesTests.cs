@@ -83,6 +83,15 @@ namespace TVWallpaper.Tests
             Assert.Contains("<FavoritesOnly>False</FavoritesOnly><WallpaperStyle>Centered</WallpaperStyle>"
                 + "<WallapaperInterval>15</WallapaperInterval><DefaultWallapaper>/tmp/default.jpg</DefaultWallapaper>",
                 Encryption.DecryptXML(Path.Combine(DataPath, "Settings.db")));
+            // kept, not undone by a missing Startup folder, and read back by a next start
+            System.Windows.Forms.Timer rotation = Run.Field<System.Windows.Forms.Timer>(form, "WallpaperTimer");
+            Assert.True(!form.settings.FavoritesOnly && form.settings.Interval == 15 && rotation.Enabled && rotation.Interval == 15 * 60000);
+            MainForm next = Start();
+            Assert.True(!next.settings.FavoritesOnly && next.settings.Interval == 15);
+
+            Find<CheckBox>(page, "chkStartWithWindows").Checked = true;
+            Press(page, "btnSave"); // raises nothing
+            Run.Pump(() => !Run.Busy(form));
 
             page = Open(form, "pictureBox3_Click");
             Find<TextBox>(page, "txtEmail").Text = "me@example.com";
