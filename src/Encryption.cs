@@ -37,14 +37,14 @@ namespace TVWallpaper
                 writer = File.CreateText(filePath);
 
                 writer.Write(cipherText);
-
+            }
+            finally
+            {
+                // a failed write reaches the caller, with the file closed
                 if (writer != null)
                 {
                     writer.Close();
                 }
-            }
-            catch
-            {
             }
 
             GC.Collect();

@@ -209,7 +209,8 @@ namespace TVWallpaper {
 		private delegate void ClearControlsInControlD(Control parent);
 		private static void ClearControlsInControlM(Control parent)
 		{
-			for (int x = 0; x < parent.Controls.Count; x++)
+			// from the end: each Dispose takes its control out of the collection
+			for (int x = parent.Controls.Count - 1; x >= 0; x--)
 			{
 				parent.Controls[x].Dispose();
 			}
@@ -245,7 +246,9 @@ namespace TVWallpaper {
 		private delegate void SetPictureBoxErrorImageD(PictureBox pictureBox, Image image);
 		private static void SetPictureBoxErrorImageM(PictureBox pictureBox, Image image)
 		{
-			if (pictureBox.ErrorImage != null)
+			// a picture box starts with the thread's shared default image, which isn't ours to dispose
+			using (PictureBox fresh = new PictureBox())
+			if (pictureBox.ErrorImage != null && pictureBox.ErrorImage != fresh.ErrorImage)
 			{
 				Image img = pictureBox.ErrorImage;
 
@@ -299,7 +302,9 @@ namespace TVWallpaper {
 		private delegate void SetPictureBoxInitialImageD(PictureBox pictureBox, Image image);
 		private static void SetPictureBoxInitialImageM(PictureBox pictureBox, Image image)
 		{
-			if (pictureBox.InitialImage != null)
+			// a picture box starts with the thread's shared default image, which isn't ours to dispose
+			using (PictureBox fresh = new PictureBox())
+			if (pictureBox.InitialImage != null && pictureBox.InitialImage != fresh.InitialImage)
 			{
 				Image img = pictureBox.InitialImage;
 
@@ -342,7 +347,7 @@ namespace TVWallpaper {
 		private delegate void ClearListViewItemsD(ListView listView);
 		private static void ClearListViewItemsM(ListView listView)
 		{
-			listView.Clear();
+			listView.Items.Clear();
 			GC.Collect();
 		}
 		public static void ClearListViewItems(ListView listView)

@@ -60,6 +60,10 @@ namespace TVWallpaper
                 /* Assume no listing today */
                 return listSeriesID;
             }
+            finally
+            {
+                xmlFeed.Close();
+            }
 
             return listSeriesID;
         }

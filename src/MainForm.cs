@@ -551,11 +551,11 @@ namespace TVWallpaper
 
             string path = Wallpaper.Get();
 
-            if (path != "")
+            if (path != "" && File.Exists(path))
                 if (!File.Exists(Path.Combine(BannersPath, "Default.bmp")))
                 {
-                    Image img = Image.FromFile(Wallpaper.Get());
-                    img.Save(Path.Combine(BannersPath, "Default.bmp"));
+                    using (Image img = Image.FromFile(Wallpaper.Get()))
+                        img.Save(Path.Combine(BannersPath, "Default.bmp"));
                 }
         }
 
@@ -779,12 +779,13 @@ namespace TVWallpaper
             int dayIndex = GetDayIndex(listingsDays, Today);
             if (dayIndex == -1)// no listings for today
             {
-                // Delete banners
+                // Delete banners (Default.bmp, the user's own wallpaper, stays for Exit)
                 if (Directory.Exists(Path.Combine(DataPath, BannersPath)))
                 {
                     try
                     {
-                        Directory.Delete(Path.Combine(DataPath, BannersPath), true);
+                        foreach (string banner in Directory.GetFiles(Path.Combine(DataPath, BannersPath), "*.jpg"))
+                            File.Delete(banner);
                     }
                     catch { }
                 }
@@ -1120,8 +1121,15 @@ namespace TVWallpaper
             }
             else
             {
-                DownloadAdsXML("Advertisements.xml");
-                DownloadFiles("Ads/Images/");
+                // no ads this time when the ads site can't be reached
+                try
+                {
+                    DownloadAdsXML("Advertisements.xml");
+                    DownloadFiles("Ads/Images/");
+                }
+                catch
+                {
+                }
             }
 
             System.Console.WriteLine("Checking Ads Count..");
@@ -1172,21 +1180,28 @@ namespace TVWallpaper
             if (!Directory.Exists(Path.Combine(DataPath, @"Ads")))
                 Directory.CreateDirectory(Path.Combine(DataPath, @"Ads"));
 
-            FileStream fs = new FileStream(Path.Combine(DataPath, @"Ads/") + @FileName, FileMode.Create, FileAccess.Write);
+            // the file is made once the site answers, and closed whatever the read does
             FtpWebResponse response = (FtpWebResponse)request.GetResponse();
+            FileStream fs = new FileStream(Path.Combine(DataPath, @"Ads/") + @FileName, FileMode.Create, FileAccess.Write);
 
             Stream responseStream = response.GetResponseStream();
             byte[] buffer = new byte[1024];
 
-            int bytesRead = responseStream.Read(buffer, 0, 1024);
-            while (bytesRead != 0)
+            try
             {
-                fs.Write(buffer, 0, bytesRead);
-                bytesRead = responseStream.Read(buffer, 0, 1024);
+                int bytesRead = responseStream.Read(buffer, 0, 1024);
+                while (bytesRead != 0)
+                {
+                    fs.Write(buffer, 0, bytesRead);
+                    bytesRead = responseStream.Read(buffer, 0, 1024);
+                }
             }
-            fs.Close();
-            response.Close();
-            responseStream.Close();
+            finally
+            {
+                fs.Close();
+                response.Close();
+                responseStream.Close();
+            }
         }
 
         private void DownloadAdsImages(string FileName)
@@ -1198,21 +1213,28 @@ namespace TVWallpaper
             if (!Directory.Exists(Path.Combine(DataPath, @"Ads/Images")))
                 Directory.CreateDirectory(Path.Combine(DataPath, @"Ads/Images"));
 
-            FileStream fs = new FileStream(Path.Combine(DataPath, @"Ads/Images/") + @FileName, FileMode.Create, FileAccess.Write);
+            // the file is made once the site answers, and closed whatever the read does
             FtpWebResponse response = (FtpWebResponse)request.GetResponse();
+            FileStream fs = new FileStream(Path.Combine(DataPath, @"Ads/Images/") + @FileName, FileMode.Create, FileAccess.Write);
 
             Stream responseStream = response.GetResponseStream();
             byte[] buffer = new byte[1024];
 
-            int bytesRead = responseStream.Read(buffer, 0, 1024);
-            while (bytesRead != 0)
+            try
             {
-                fs.Write(buffer, 0, bytesRead);
-                bytesRead = responseStream.Read(buffer, 0, 1024);
+                int bytesRead = responseStream.Read(buffer, 0, 1024);
+                while (bytesRead != 0)
+                {
+                    fs.Write(buffer, 0, bytesRead);
+                    bytesRead = responseStream.Read(buffer, 0, 1024);
+                }
             }
-            fs.Close();
-            response.Close();
-            responseStream.Close();
+            finally
+            {
+                fs.Close();
+                response.Close();
+                responseStream.Close();
+            }
         }
 
         public void DownloadTodaysBanners()

@@ -40,11 +40,16 @@ namespace TVWallpaper
                 Stream dataStream = response.GetResponseStream();
 
                 // Read the content.
-                document = HtmlDocument.Create(dataStream);
-
-                // Cleanup the streams and the response.
-                dataStream.Close();
-                response.Close();
+                try
+                {
+                    document = HtmlDocument.Create(dataStream);
+                }
+                finally
+                {
+                    // Cleanup the streams and the response, even when the read fails.
+                    dataStream.Close();
+                    response.Close();
+                }
 
                 ListAllDays(document.Nodes);
 
@@ -68,6 +73,7 @@ namespace TVWallpaper
             }
             catch (Exception)
             {
+                Worked = false;
             }
         }
 

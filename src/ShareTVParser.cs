@@ -39,11 +39,16 @@ namespace TVWallpaper
                 Stream dataStream = response.GetResponseStream();
 
                 // Read the content.
-                document = HtmlDocument.Create(dataStream);
-
-                // Cleanup the streams and the response.
-                dataStream.Close();
-                response.Close();
+                try
+                {
+                    document = HtmlDocument.Create(dataStream);
+                }
+                finally
+                {
+                    // Cleanup the streams and the response, even when the read fails.
+                    dataStream.Close();
+                    response.Close();
+                }
 
                 ListAllHyperlinks(document.Nodes);
 
@@ -67,6 +72,7 @@ namespace TVWallpaper
             }
             catch (Exception)
             {
+                Worked = false;
             }
         }
         

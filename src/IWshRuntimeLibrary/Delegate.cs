@@ -10,10 +10,11 @@ namespace IWshRuntimeLibrary
 {
     /// <summary>
     /// Declares only what Link.Update uses; its cast requires the shortcut object to expose this
-    /// interface.
+    /// interface. Calls go through IDispatch by DispId, so the members left out don't shift them.
     /// </summary>
     [ComImport]
     [Guid("F935DC23-1CF0-11D0-ADB9-00C04FD58A0B")]
+    [InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
     [System.Reflection.DefaultMember("FullName")]
     public interface IWshShortcut
     {

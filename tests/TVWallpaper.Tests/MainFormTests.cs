@@ -4,6 +4,7 @@ using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Net;
+using System.Reflection;
 using System.Windows.Forms;
 using Xunit;
 
@@ -57,6 +58,31 @@ namespace TVWallpaper.Tests
             // No favourites yet: the user's own picture stays the wallpaper.
             Assert.Empty(form.TodaysBanners);
             Assert.Equal(Color.Red.ToArgb(), Center(File.ReadAllText(desktop)).ToArgb());
+
+            // A day the week doesn't hold: its banners go, the user's own picture stays for Exit.
+            File.WriteAllText(Path.Combine(BannersPath, "1.jpg"), "");
+            typeof(MainForm).GetField("Today", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(form, DateTime.Now.AddDays(30));
+            Assert.Empty(form.SetTodaysListings(form.listingsDays, DateTime.Now.AddDays(30)));
+            Assert.False(File.Exists(Path.Combine(BannersPath, "1.jpg")));
+            Assert.True(File.Exists(Path.Combine(BannersPath, "Default.bmp")));
+        }
+
+        [Fact]
+        public void FirstStart_WithoutTheAdsSiteOrTheUsersPictureFile_StartsAndTheNextStartDownloadsTheAds()
+        {
+            string adsFile = Path.Combine(StandIns.Root, "stubs/ftp/TVWallpaper/Ads/Advertisements.xml");
+            File.WriteAllText(desktop, userWallpaper + ".gone");
+            File.Move(adsFile, adsFile + ".away");
+            try
+            {
+                MainForm form = Start();
+                Assert.Empty(form.Ads);
+                Assert.False(File.Exists(Path.Combine(BannersPath, "Default.bmp")));
+            }
+            finally { File.Move(adsFile + ".away", adsFile); }
+
+            Start();
+            Assert.Equal(2, Directory.GetFiles(Path.Combine(DataPath, "Ads/Images")).Length);
         }
 
         [Fact]
@@ -103,6 +129,11 @@ namespace TVWallpaper.Tests
                 MainForm form = Start();
                 Assert.Equal(new[] { "Harbor Lights" }, form.MyShowsNames);
                 Assert.Equal(7, form.listingsDays.Count);
+                // past midnight: the day's new run keeps My Shows
+                typeof(MainForm).GetField("Today", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(form, DateTime.Now.AddDays(-1));
+                Run.Handler(form, "timer1_Tick");
+                Run.Pump(() => !Run.Busy(form));
+                Assert.Equal(new[] { "Harbor Lights" }, form.MyShowsNames);
                 Assert.Equal(2, form.Ads.Count);
                 Assert.True(Run.Field<System.Windows.Forms.Timer>(form, "AdsTimer").Enabled);
 

@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
+using System.Xml;
 using Xunit;
 
 namespace TVWallpaper.Tests
@@ -100,6 +101,27 @@ namespace TVWallpaper.Tests
 
             Assert.False(form.Registered);
             Assert.Contains("not registered", Find<Label>(page, "lblRegistered").Text);
+        }
+
+        [Fact]
+        public void SettingsFile_AFailedWriteReachesTheSave()
+        {
+            XmlDocument doc = new XmlDocument();
+            doc.LoadXml("<Settings />");
+            Assert.ThrowsAny<IOException>(() => Encryption.EncryptXML(Path.Combine(DataPath, "no such folder/Settings.db"), doc));
+        }
+
+        [Fact]
+        public void ClearControlsInControl_DisposesEveryChild()
+        {
+            Panel parent = new Panel();
+            Control[] children = { new Label(), new Label(), new Label() };
+            parent.Controls.AddRange(children);
+
+            InvokeResources.ClearControlsInControl(parent);
+
+            Assert.Empty(parent.Controls);
+            Assert.All(children, c => Assert.True(c.IsDisposed));
         }
 
         private MainForm Start()
