@@ -128,7 +128,7 @@ namespace TVWallpaper
             // This password will be generated from the specified passphrase and
             // salt value. The password will be created using the specified hash
             // algorithm. Password creation can be done in several iterations.
-            PasswordDeriveBytes Password1 = new PasswordDeriveBytes(
+            PasswordDeriveBytes DerivedPassword = new PasswordDeriveBytes(
                                                             Password,
                                                             SaltValueBytes,
                                                             HashAlgorithm,
@@ -136,7 +136,7 @@ namespace TVWallpaper
 
             // Use the password to generate pseudo-random bytes for the encryption
             // key. Specify the size of the key in bytes (instead of bits).
-            byte[] KeyBytes = Password1.GetBytes(KeySize / 8);
+            byte[] KeyBytes = DerivedPassword.GetBytes(KeySize / 8);
 
             // Create uninitialized Rijndael encryption object.
             RijndaelManaged SymmetricKey = new RijndaelManaged();
@@ -244,7 +244,7 @@ namespace TVWallpaper
             // passphrase and salt value. The password will be created using
             // the specified hash algorithm. Password creation can be done in
             // several iterations.
-            PasswordDeriveBytes Password1 = new PasswordDeriveBytes(
+            PasswordDeriveBytes DerivedPassword = new PasswordDeriveBytes(
                                                             Password,
                                                             SaltValueBytes,
                                                             HashAlgorithm,
@@ -252,7 +252,7 @@ namespace TVWallpaper
 
             // Use the password to generate pseudo-random bytes for the encryption
             // key. Specify the size of the key in bytes (instead of bits).
-            byte[] KeyBytes = Password1.GetBytes(KeySize / 8);
+            byte[] KeyBytes = DerivedPassword.GetBytes(KeySize / 8);
 
             // Create uninitialized Rijndael encryption object.
             RijndaelManaged SymmetricKey = new RijndaelManaged();

@@ -50,7 +50,7 @@ namespace TVWallpaper {
 		}
 		#endregion
 
-		#region Remove ALL Controls from Control By Index
+		#region Remove Control from Control By Index
 		private delegate void RemoveControlFromControlByIndexD(Control parent, int childIndex);
 		private static void RemoveControlFromControlByIndexM(Control parent, int childIndex)
 		{

@@ -833,15 +833,15 @@ namespace TVWallpaper
             xmlDoc.AppendChild(root);
             try
             {
-                XmlElement newDay, daysShows, showURL, showID;
+                XmlElement newDay, daysShows, showURL, date;
                 for (int i = 0; i < list.Count; i++)
                 {
                     newDay = xmlDoc.CreateElement("", "Day", "");
 
-                    showID = xmlDoc.CreateElement("", "Date", "");
+                    date = xmlDoc.CreateElement("", "Date", "");
                     xmlText = xmlDoc.CreateTextNode(list[i].Date.ToLongDateString());
-                    showID.AppendChild(xmlText);
-                    newDay.AppendChild(showID);
+                    date.AppendChild(xmlText);
+                    newDay.AppendChild(date);
 
                     daysShows = xmlDoc.CreateElement("", "Shows", "");
 
@@ -1014,7 +1014,7 @@ namespace TVWallpaper
             xmlDoc.AppendChild(root);
             try
             {
-                XmlElement email, newShow;
+                XmlElement element, newShow;
 
                 XmlElement shows = xmlDoc.CreateElement("", "Shows", "");
 
@@ -1022,15 +1022,15 @@ namespace TVWallpaper
                 for (int i = 0; i < tmpShowsNames.Count; i++)
                 {
                     newShow = xmlDoc.CreateElement("", "Show", "");
-                    email = xmlDoc.CreateElement("", "Name", "");
+                    element = xmlDoc.CreateElement("", "Name", "");
                     xmlText = xmlDoc.CreateTextNode(tmpShowsNames[i]);
-                    email.AppendChild(xmlText);
-                    newShow.AppendChild(email);
+                    element.AppendChild(xmlText);
+                    newShow.AppendChild(element);
 
-                    email = xmlDoc.CreateElement("", "ID", "");
+                    element = xmlDoc.CreateElement("", "ID", "");
                     xmlText = xmlDoc.CreateTextNode(tmpShowsIDs[i]);
-                    email.AppendChild(xmlText);
-                    newShow.AppendChild(email);
+                    element.AppendChild(xmlText);
+                    newShow.AppendChild(element);
                     shows.AppendChild(newShow);
                 }
 
@@ -1039,34 +1039,34 @@ namespace TVWallpaper
                 // saving settings
                 XmlElement appSettings = xmlDoc.CreateElement("", "Settings", "");
                 //StartWithWindows
-                email = xmlDoc.CreateElement("", "StartWithWindows", "");
+                element = xmlDoc.CreateElement("", "StartWithWindows", "");
                 xmlText = xmlDoc.CreateTextNode(settings.StartWithWindows.ToString());
-                email.AppendChild(xmlText);
-                appSettings.AppendChild(email);
+                element.AppendChild(xmlText);
+                appSettings.AppendChild(element);
 
                 //FavoritesOnly
-                email = xmlDoc.CreateElement("", "FavoritesOnly", "");
+                element = xmlDoc.CreateElement("", "FavoritesOnly", "");
                 xmlText = xmlDoc.CreateTextNode(settings.FavoritesOnly.ToString());
-                email.AppendChild(xmlText);
-                appSettings.AppendChild(email);
+                element.AppendChild(xmlText);
+                appSettings.AppendChild(element);
 
                 //Wallpaper Style
-                email = xmlDoc.CreateElement("", "WallpaperStyle", "");
+                element = xmlDoc.CreateElement("", "WallpaperStyle", "");
                 xmlText = xmlDoc.CreateTextNode(settings.Style.ToString());
-                email.AppendChild(xmlText);
-                appSettings.AppendChild(email);
+                element.AppendChild(xmlText);
+                appSettings.AppendChild(element);
 
                 //Interval
-                email = xmlDoc.CreateElement("", "WallapaperInterval", "");
+                element = xmlDoc.CreateElement("", "WallapaperInterval", "");
                 xmlText = xmlDoc.CreateTextNode(settings.Interval.ToString());
-                email.AppendChild(xmlText);
-                appSettings.AppendChild(email);
+                element.AppendChild(xmlText);
+                appSettings.AppendChild(element);
 
                 //Default Wallpaper
-                email = xmlDoc.CreateElement("", "DefaultWallapaper", "");
+                element = xmlDoc.CreateElement("", "DefaultWallapaper", "");
                 xmlText = xmlDoc.CreateTextNode(settings.DefaultWallapaper);
-                email.AppendChild(xmlText);
-                appSettings.AppendChild(email);
+                element.AppendChild(xmlText);
+                appSettings.AppendChild(element);
 
                 root.AppendChild(appSettings);
 
