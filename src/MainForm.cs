@@ -610,7 +610,6 @@ namespace TVWallpaper
                 {
                     HttpWebRequest request = (HttpWebRequest)WebRequest.Create(TVWallpaper.Properties.Resources.FTP_Version);
                     HttpWebResponse response = (HttpWebResponse)request.GetResponse();
-                    Stream webStream = response.GetResponseStream();
 
                     using (WebResponse webResponse = request.GetResponse())
                     using (Stream stream = response.GetResponseStream())
@@ -1306,9 +1305,7 @@ namespace TVWallpaper
         {
             int index = -1;
 
-            Rectangle r = Screen.PrimaryScreen.Bounds;
             int width = Screen.PrimaryScreen.Bounds.Width;
-            int height = Screen.PrimaryScreen.Bounds.Height;
 
             int w = 1920;
             if (width <= 1280)
